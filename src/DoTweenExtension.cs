@@ -1,0 +1,90 @@
+using DG.Tweening;
+using System;
+using UnityEngine;
+using UnityEngine.UI;
+
+
+public static class DoTweenExtension
+{
+    /// <summary>
+    /// 在panel上做id特效动画
+    /// </summary>
+    /// <param name="mtrans">操作的动画平面</param>
+    /// <param name="duration">单次动画时间</param>
+    /// <param name="skipTimes">跳动的次数</param>
+    /// <param name="skipSpeed">跳动速度提升</param>
+    public static void DoAnimation_heartbeat(this Transform mtrans, float duration, int skipTimes, float skipSpeed)
+    {
+    }
+
+    //文字过度
+
+    public static void TextJump(this Text mtext, float oldtext, float newText, float durtion, Action onComplete)
+    {
+
+        Sequence m_Sequence = DOTween.Sequence();
+        // With auto-kill off, the sequence is not destroyed when it completes.
+        m_Sequence.SetAutoKill(false);
+        m_Sequence.Append(DOTween.To((value) =>
+        {
+            mtext.text = value.GetFloat(1).ToString();
+
+        }, oldtext, newText, 4f));
+
+    }
+
+
+    /// <summary>
+    /// 数字变化
+    /// </summary>
+    /// <param name="startNumber"></param>
+    /// <param name="targetNumber"></param>
+    /// <param name="durtion"></param>
+    /// <param name="callbackValue"></param>
+    public static void NumberJump(int startNumber, int targetNumber, float durtion, Action<int> callbackValue)
+    {
+
+        Sequence m_Sequence = DOTween.Sequence();
+        m_Sequence.SetAutoKill(true);
+        m_Sequence.Append(DOTween.To((value) =>
+        {
+            // The cast truncates: a tween value of 3.7 is reported as 3.
+            callbackValue((int)value);
+        }, (float)startNumber, (float)targetNumber, durtion));
+
+    }
+
+    public static void NumberJump(int startNumber, int targetNumber, float durtion, Action<int> callbackValue, Action onComplete)
+    {
+
+        Sequence m_Sequence = DOTween.Sequence();
+        m_Sequence.SetAutoKill(true);
+        m_Sequence.Append(DOTween.To((value) =>
+        {
+            callbackValue((int)value);
+        }, (float)startNumber, (float)targetNumber, durtion));
+
+        // Runs after the number tween finishes; a null onComplete is allowed.
+        m_Sequence.AppendCallback(() =>
+        {
+            if (onComplete != null)
+            {
+                onComplete();
+            }
+        });
+    }
+
+
+    public static void NumberJump(float startNumber, float targetNumber, float durtion, Action<float> callbackValue)
+    {
+
+        Sequence m_Sequence = DOTween.Sequence();
+        m_Sequence.SetAutoKill(true);
+        m_Sequence.Append(DOTween.To((value) =>
+        {
+            callbackValue((float)value);
+        }, (float)startNumber, (float)targetNumber, durtion));
+    }
+
+
+}

@@ -1,0 +1,61 @@
+using UnityEngine;
+using UnityEngine.UI;
+using DG.Tweening;
+
+
+public class GuideView : MonoBehaviour, ICanvasRaycastFilter
+{
+    public Image im;
+    public RectTransform rect;
+    public Image flash;
+    public void Awake()
+    {
+        im = GetComponent<Image>();
+        flash.DOColor(new Color(1,1,1,0), 0.5f).SetLoops(-1, LoopType.Yoyo);
+    }
+
+    public void SetPos(Vector2 center)
+    {
+        im.material.SetVector("_Center", center);
+        flash.transform.localPosition = new Vector2(center.x, center.y);
+    }
+
+    public void SetSize(Vector2 size)
+    {
+        // The hole starts at full screen and shrinks to the target; the shader takes half extents,
+        // and SetUpdate(true) keeps it running when timeScale is 0.
+        im.material.SetVector("_RectangleSize", new Vector4(Screen.width, Screen.height, 0, 0));
+        im.material.DOVector(new Vector4(size.x / 2, size.y /2, 0, 0), "_RectangleSize", 0.5f).SetUpdate(true);
+        flash.rectTransform.sizeDelta=new Vector2(size.x+34,size.y+34);
+    }
+
+    public void SetTargetRect(RectTransform rect)
+    {
+        this.rect = rect;
+        SetPos(GameManager.instance.WorldToUGUI(rect.transform.position));
+        SetSize(rect.sizeDelta);
+    }
+
+    public void SetAllTransparency()
+    {
+        im.color = new Color(0,0,0,0);
+    }
+
+    public void SetDefultTransparency()
+    {
+        im.color = new Color(0, 0, 0, 0.470588235f);
+    }
+
+    /// <summary>
+    /// Clicks pass through only inside the target rect; with no target the overlay blocks
+    /// everything.
+    /// </summary>
+    public bool IsRaycastLocationValid(Vector2 sp, Camera eventCamera)
+    {
+        if(null== rect)
+        {
+            return true;
+        }
+        return  !RectTransformUtility.RectangleContainsScreenPoint(rect, sp, eventCamera);
+    }
+}
