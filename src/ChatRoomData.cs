@@ -5,23 +5,8 @@ using UnityEngine;
 /// <summary>
 /// 聊天室用户
 /// </summary>
-public class ChatRoomData
+public class ChatRoomData : Util.Singleton<ChatRoomData>
 {
-    private static ChatRoomData mInstance;
-
-    public static ChatRoomData Instance
-    {
-        get
-        {
-            if (mInstance == null)
-            {
-                mInstance = new ChatRoomData();
-            }
-
-            return mInstance;
-        }
-    }
-
     public class User
     {
         public int id;

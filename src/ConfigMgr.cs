@@ -11,23 +11,8 @@ using UnityEngine;
 /// <summary>
 /// Loads the tables in Resources/Config and keeps the user's ad value (ecpm, ltv).
 /// </summary>
-public class ConfigMgr
+public class ConfigMgr : Util.Singleton<ConfigMgr>
 {
-    private static ConfigMgr mInstance;
-
-    public static ConfigMgr Instance
-    {
-        get
-        {
-            if (mInstance == null)
-            {
-                mInstance = new ConfigMgr();
-            }
-
-            return mInstance;
-        }
-    }
-
     public ConfigData mConfigData;
     public float ecpm;
     public float ltv;

@@ -4,23 +4,8 @@ using UniRx;
 /// <summary>
 /// 存钱罐
 /// </summary>
-public class PiggyBankData
+public class PiggyBankData : Util.Singleton<PiggyBankData>
 {
-    private static PiggyBankData mInstance;
-
-    public static PiggyBankData Instance
-    {
-        get
-        {
-            if (mInstance == null)
-            {
-                mInstance = new PiggyBankData();
-            }
-
-            return mInstance;
-        }
-    }
-
     public class PigData
     {
         public int deposit;

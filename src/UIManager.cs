@@ -6,23 +6,8 @@ using Object = UnityEngine.Object;
 /// <summary>
 /// Opens each view once under the canvas root and keeps it.
 /// </summary>
-public class UIManager
+public class UIManager : Util.Singleton<UIManager>
 {
-    private static UIManager mInstance;
-
-    public static UIManager Instance
-    {
-        get
-        {
-            if (mInstance == null)
-            {
-                mInstance = new UIManager();
-            }
-
-            return mInstance;
-        }
-    }
-
     private GameObject mRoot;
     private Dictionary<Type, UIBase> views = new Dictionary<Type, UIBase>();
 

@@ -30,8 +30,8 @@ public abstract class Fresh
         if (first == null)
         {
             first = new List<(FieldInfo, object)>();
-            var types = typeof(GameData).Assembly.GetTypes().Where(t => !t.IsGenericTypeDefinition)
-                .Append(typeof(Util.Singleton<AdControl>));
+            var types = typeof(GameData).Assembly.GetTypes().SelectMany(t => new[] { t, t.BaseType })
+                .Where(t => t != null && !t.IsGenericTypeDefinition).Distinct();
             foreach (Type t in types)
             {
                 RuntimeHelpers.RunClassConstructor(t.TypeHandle);
