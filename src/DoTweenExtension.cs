@@ -15,6 +15,14 @@ public static class DoTweenExtension
     /// <param name="skipSpeed">跳动速度提升</param>
     public static void DoAnimation_heartbeat(this Transform mtrans, float duration, int skipTimes, float skipSpeed)
     {
+        Sequence m_Sequence = DOTween.Sequence();
+        Vector3 scale = mtrans.localScale;
+        for (int i = 0; i < skipTimes; i++)
+        {
+            float half = duration / (1 + skipSpeed * i) / 2;
+            m_Sequence.Append(mtrans.DOScale(scale * 1.2f, half));
+            m_Sequence.Append(mtrans.DOScale(scale, half));
+        }
     }
 
     //文字过度
@@ -29,8 +37,14 @@ public static class DoTweenExtension
         {
             mtext.text = value.GetFloat(1).ToString();
 
-        }, oldtext, newText, 4f));
-
+        }, oldtext, newText, durtion));
+        m_Sequence.AppendCallback(() =>
+        {
+            if (onComplete != null)
+            {
+                onComplete();
+            }
+        });
     }
 
 

@@ -100,6 +100,7 @@ public class GameData
             SiginTimes = 8;
         }
 
+        localData.lastLoginTime = loginTime;
         SaveData();
         UpdateAnswerConfig();
         GetDrawConfig();

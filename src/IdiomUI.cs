@@ -122,7 +122,13 @@ public class IdiomUI : MonoBehaviour
 
     private void CheckIdiomFull(int id)
     {
-
+        List<IdimLevel.ItemData> open = wordDatas.FindAll(x => grids[x.index].GetComponentInChildren<Text>().text != x.word);
+        if (open.Count == 0)
+        {
+            wordDatas.ForEach(x => grids[x.index].GetComponent<Image>().sprite = right);
+            return;
+        }
+        SetCheck((open.Find(x => x.index > id) ?? open[0]).index);
     }
 
     /// <summary>

@@ -161,4 +161,17 @@ public class GameDataTests : Fresh
         Assert.Equal(DateTime.MinValue, second.localData.startLuckyTime);
         Assert.Contains(0.5f, second.withdrawList);
     }
+
+    [Fact]
+    public void ASecondOnInitSeesTheFirstOnesLoginTime()
+    {
+        var offset = typeof(Tool.Utils.Time.GameClock2.GameClock).GetField("offset", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic);
+        offset.SetValue(null, TimeSpan.FromDays(1));
+        GameData data = Init();
+        Assert.Equal(data.loginTime, SaveGame.Load<GameData.LocalData>("localData").lastLoginTime);
+        data.DayHaveAnswer = 5;
+        offset.SetValue(null, TimeSpan.Zero);
+        data.OnInit();
+        Assert.Equal(0, data.DayHaveAnswer);
+    }
 }
