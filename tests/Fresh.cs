@@ -17,15 +17,23 @@ using Xunit;
 /// </summary>
 public abstract class Fresh
 {
+    protected static HttpListener Server;
+
     static Fresh()
     {
-        try { GameServer.Program.Start(GameServer.Program.DefaultPort); }
+        try { Server = GameServer.Program.Start(GameServer.Program.DefaultPort); }
         catch (HttpListenerException) { }
     }
 
     static List<(FieldInfo field, object value)> first;
 
     protected Fresh()
+    {
+        ResetStatics();
+        Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "quiztest", Guid.NewGuid().ToString("N"));
+    }
+
+    protected static void ResetStatics()
     {
         if (first == null)
         {
@@ -48,7 +56,6 @@ public abstract class Fresh
                             && value.GetType().GetConstructor(Type.EmptyTypes) != null;
             field.SetValue(null, makeAnew ? Activator.CreateInstance(value.GetType()) : value);
         }
-        Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "quiztest", Guid.NewGuid().ToString("N"));
     }
 
     /// <summary>Loads the tables and the save, as the game does once the server's clock has answered.</summary>
@@ -59,13 +66,13 @@ public abstract class Fresh
         return GameData.Instance;
     }
 
-    /// <summary>Runs frames until the condition holds or ten seconds of real time pass (for network answers).</summary>
+    /// <summary>Runs frames that move no game time until the condition holds or ten real seconds pass (for network answers).</summary>
     protected static void RunUntil(Func<bool> condition)
     {
         var end = DateTime.Now.AddSeconds(10);
         while (!condition() && DateTime.Now < end)
         {
-            Frame.Step(0.02f);
+            Frame.Step(0);
             System.Threading.Thread.Yield();
         }
     }

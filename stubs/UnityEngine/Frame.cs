@@ -16,7 +16,7 @@ namespace UnityEngine
         {
             frameCount++;
             Time.deltaTime = deltaTime;
-            Time.time += deltaTime;
+            Time.now += deltaTime;
             Input.NextFrame();
             foreach (MonoBehaviour b in behaviours.ToArray())
             {
@@ -76,7 +76,8 @@ namespace UnityEngine
 
     public static class Time
     {
-        public static float time;
+        internal static double now;
+        public static float time => (float)now;
         public static float deltaTime;
     }
 }

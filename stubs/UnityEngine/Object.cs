@@ -165,7 +165,7 @@ namespace UnityEngine
         internal float until;
         internal int frame;
 
-        internal bool Ready => frame < Frame.frameCount && Time.time >= until &&
+        internal bool Ready => frame < Frame.frameCount && Time.time >= until - 1e-4f &&
                                !(routine.Current is AsyncOperation op && !op.isDone);
 
         internal void Resume()
