@@ -1,19 +1,16 @@
 using Tool.Utils.Time.GameClock2;
-using UniRx;
 using UnityEngine;
 using Xunit;
 
 public class NetworkTests : Fresh
 {
-    const string Server = "http://127.0.0.1:17300/";
+    const string ServerUrl = "http://127.0.0.1:17300/";
 
     [Fact]
     public void GameClockTakesTheServersTimeOrReportsFailure()
     {
-        bool? seen = null;
-        GameClock.Init(Server);
-        GameClock.ServerDataSuccess.Subscribe(ok => seen = ok ? true : seen);
-        RunUntil(() => seen == true);
+        GameClock.Init(ServerUrl);
+        RunUntil(() => GameClock.ServerDataSuccess.Value);
         Assert.True(GameClock.ServerDataSuccess.Value);
         Assert.InRange((GameClock.NowTime - System.DateTime.Now).TotalSeconds, -5, 5);
 
@@ -28,8 +25,8 @@ public class NetworkTests : Fresh
     {
         MUniRxWWWRequest.AutoInit();
         (string text, bool ok) body = default, missing = default;
-        MUniRxWWWRequest.Instance.GetWWW(Server + "uservalue", (t, ok) => body = (t, ok));
-        MUniRxWWWRequest.Instance.GetWWW(Server + "nothing", (t, ok) => missing = (t, ok));
+        MUniRxWWWRequest.Instance.GetWWW(ServerUrl + "uservalue", (t, ok) => body = (t, ok));
+        MUniRxWWWRequest.Instance.GetWWW(ServerUrl + "nothing", (t, ok) => missing = (t, ok));
         RunUntil(() => body.text != null && missing.text != null);
         Assert.True(body.ok);
         Assert.Contains("\"ecpm\": 60", body.text);

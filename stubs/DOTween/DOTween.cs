@@ -13,7 +13,7 @@ namespace DG.Tweening
 
     public delegate void TweenCallback();
 
-    public enum Ease { Linear, OutQuad, InOutSine }
+    public enum Ease { Linear, OutQuad }
 
     public enum LoopType { Restart, Yoyo }
 
