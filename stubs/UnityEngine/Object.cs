@@ -20,17 +20,8 @@ namespace UnityEngine
         }
 
         public static bool operator !=(Object a, Object b) => !(a == b);
-        public static implicit operator bool(Object o) => o != null;
 
-        public static void Destroy(Object obj)
-        {
-            if (obj is GameObject go) go.DestroyTree();
-            else if (obj is Component c && !(c is Transform))
-            {
-                c.gameObject.components.Remove(c);
-                c.Kill();
-            }
-        }
+        public static void Destroy(Object obj) => (obj as GameObject)?.DestroyTree();
 
         public static void DontDestroyOnLoad(Object target) { }
 
