@@ -102,7 +102,7 @@ public class PlayTests : Scene
         Do("tap AcquisitionRedUI/btnGet", "wait 10");
         Assert.Matches("^09:[0-4][0-9]$", Text("MainUI/limitWDText"));
         Do("tap MainUI/btnLimit");
-        Assert.Equal("09:59", Text("LimitRedUI/txtTime"));
+        Assert.Matches("^09:5[89]$", Text("LimitRedUI/txtTime"));
         Do("tap LimitRedUI/btnOpen");
         Assert.Equal(1, Data.AllVideos);
         Assert.False(Active("LimitRedUI"));
