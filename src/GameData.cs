@@ -75,11 +75,8 @@ public class GameData
             }
 
             DateTime lastLoginTime = localData.lastLoginTime;
-            // Fields are compared one at a time, so this holds only when the stored login is later
-            // than now in year, month or day (a clock set back). A normal new day does not pass
-            // this check.
-            if (lastLoginTime.Year > loginTime.Year || lastLoginTime.Month > loginTime.Month ||
-                lastLoginTime.Day > loginTime.Day)
+            // The first login of a later day than the stored one resets the day's counts.
+            if (loginTime.Date > lastLoginTime.Date)
             {
                 DayHaveAnswer = 0;
                 localData.luckyWithdrawTimes = 0;

@@ -163,15 +163,19 @@ public class GameDataTests : Fresh
     }
 
     [Fact]
-    public void ASecondOnInitSeesTheFirstOnesLoginTime()
+    public void TheFirstLoginOfALaterDayResetsTheDaysCountsAndASecondOneDoesNot()
     {
         var offset = typeof(Tool.Utils.Time.GameClock2.GameClock).GetField("offset", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic);
-        offset.SetValue(null, TimeSpan.FromDays(1));
+        DateTime noon = DateTime.Today.AddHours(12);
+        offset.SetValue(null, noon.AddDays(-1) - DateTime.Now);
         GameData data = Init();
         Assert.Equal(data.loginTime, SaveGame.Load<GameData.LocalData>("localData").lastLoginTime);
         data.DayHaveAnswer = 5;
-        offset.SetValue(null, TimeSpan.Zero);
+        offset.SetValue(null, noon - DateTime.Now);
         data.OnInit();
         Assert.Equal(0, data.DayHaveAnswer);
+        data.DayHaveAnswer = 5;
+        data.OnInit();
+        Assert.Equal(5, data.DayHaveAnswer);
     }
 }
