@@ -8,8 +8,8 @@ public class MainGame : MonoBehaviour
 {
     public static MainGame m_this;
     /// <summary>
-    /// Ids whose start and interval settings are fetched at startup; HaveIntAd applies its rule
-    /// only to ids in this list.
+    /// Ids whose start and interval settings are fetched at startup; HaveIntAd fetches those of
+    /// any other id on its first call for it, and applies its rule to each id once fetched.
     /// </summary>
     List<string> intIds = new List<string>{ "win_close_half", "tx_half", "cqg_half", "cjtx_half", "csd_half","win_qthb_video"};
     Dictionary<string, int> startDic;
@@ -147,7 +147,7 @@ public class MainGame : MonoBehaviour
     public bool HaveIntAd(string id)
     {
         int have = GameData.Instance.AllHaveAnswer;
-        if (intIds.Contains(id) && startDic.ContainsKey(id))
+        if (startDic.ContainsKey(id))
         {
             int start = startDic[id];
             int interval = intervaltDic[id];

@@ -24,5 +24,6 @@ public class MainGameTests : Fresh
 
         Assert.False(game.HaveIntAd("other"));
         Assert.Equal(new[] { 0, 1 }, game.GetInfo("other"));
+        Assert.True(game.HaveIntAd("other"));
     }
 }
