@@ -96,7 +96,7 @@ public class BubbleRed : MonoBehaviour
             tx = random.Next((int)points[0], (int)points[1]);
         }
         value = new Vector3(tx, ty);
-        return areaTarget.position + value;
+        return areaTarget.localPosition + value;
     }
 
     public void OnClick()

@@ -9,7 +9,7 @@ public class MainGame : MonoBehaviour
     public static MainGame m_this;
     /// <summary>
     /// Ids whose start and interval settings are fetched at startup; HaveIntAd fetches those of
-    /// any other id on its first call for it, and applies its rule to each id once fetched.
+    /// an id not fetched yet, and applies its rule to each id once fetched.
     /// </summary>
     List<string> intIds = new List<string>{ "win_close_half", "tx_half", "cqg_half", "cjtx_half", "csd_half","win_qthb_video"};
     Dictionary<string, int> startDic;
@@ -102,27 +102,27 @@ public class MainGame : MonoBehaviour
         yield return new WaitForSeconds(4f);
         for (int i = 0; i < intIds.Count; i++)
         {
-            Util.Singleton<AdControl>.Instance.GetAdIntExtraParams(intIds[i], (info) =>
+            string id = intIds[i];
+            Util.Singleton<AdControl>.Instance.GetAdIntExtraParams(id, (info) =>
             {
-                Debug.Log($"{intIds[i]}插屏信息：{info}");
+                Debug.Log($"{id}插屏信息：{info}");
                 if (info != null && info.Length > 0)
                 {
                     // Only characters 0 and 2 are read, each as a single digit: a value whose
                     // first character is 2 and third is 5 gives start 2, interval 5.
                     int start = int.Parse(info.Substring(0, 1));
                     int interval = int.Parse(info.Substring(2, 1));
-                    // Add throws if the id is already present.
-                    startDic.Add(intIds[i], start);
-                    intervaltDic.Add(intIds[i], interval);
+                    startDic[id] = start;
+                    intervaltDic[id] = interval;
                 }
                 else
                 {
                     // Empty or null settings give start 0, interval 1, so the ad qualifies on
                     // every count.
-                    startDic.Add(intIds[i], 0);
-                    intervaltDic.Add(intIds[i], 1);
+                    startDic[id] = 0;
+                    intervaltDic[id] = 1;
                 }
-                Debug.Log($"{intIds[i]}:{startDic[intIds[i]]}");
+                Debug.Log($"{id}:{startDic[id]}");
             });
             yield return new WaitForSeconds(0.15f);
         }
@@ -169,13 +169,13 @@ public class MainGame : MonoBehaviour
             {
                 int start = int.Parse(info.Substring(0, 1));
                 int interval = int.Parse(info.Substring(2, 1));
-                startDic.Add(id, start);
-                intervaltDic.Add(id, interval);
+                startDic[id] = start;
+                intervaltDic[id] = interval;
             }
             else
             {
-                startDic.Add(id, 0);
-                intervaltDic.Add(id, 1);
+                startDic[id] = 0;
+                intervaltDic[id] = 1;
             }
         });
         return false;

@@ -9,7 +9,9 @@ public class MainGameTests : Fresh
         GameData data = Init();
         AdPlatform.IntExtraParams["win_close_half"] = "2,5";
         MainGame game = new GameObject("MainGame").AddComponent<MainGame>();
-        Frame.Run(5);
+        Frame.Run(1);
+        Assert.False(game.HaveIntAd("win_close_half"));
+        Frame.Run(4);
         Assert.Equal(new[] { 2, 5 }, game.GetInfo("win_close_half"));
         Assert.Equal(new[] { 0, 1 }, game.GetInfo("tx_half"));
         Assert.Equal(new[] { 1, 3 }, game.GetInfo("other"));

@@ -121,6 +121,13 @@ public class PlayTests : Scene
         Assert.NotEqual(moving, Find("MainUI/paopao").localPosition);
         Assert.Equal(bobbing.x, Find("MainUI/paopao2").localPosition.x);
         Assert.NotEqual(bobbing.y, Find("MainUI/paopao2").localPosition.y);
+        Find("MainUI/bubble1").localPosition = new Vector3(300, 200);
+        for (int i = 0; i < 40; i++)
+        {
+            Do("wait 0.4");
+            Vector3 p = Find("MainUI/paopao").localPosition;
+            Assert.True(Math.Abs(p.x) <= 340.1f && Math.Abs(p.y - 100) <= 90.1f, p.ToString());
+        }
         Do("tap MainUI/paopao");
         Assert.True(Active("PaoPaoOpenUI"));
         Assert.False(Active("MainUI/paopao"));
