@@ -31,8 +31,7 @@ public static class DoTweenExtension
     {
 
         Sequence m_Sequence = DOTween.Sequence();
-        // With auto-kill off, the sequence is not destroyed when it completes.
-        m_Sequence.SetAutoKill(false);
+        m_Sequence.SetAutoKill(true);
         m_Sequence.Append(DOTween.To((value) =>
         {
             mtext.text = value.GetFloat(1).ToString();

@@ -39,9 +39,9 @@ public class GameManager : MonoBehaviour
         }
         else if (instance != this)
         {
-            // A duplicate is destroyed, but the lines below still run for it, including
-            // ConfigMgr.Init.
+            // A duplicate is destroyed and goes no further.
             Destroy(gameObject);
+            return;
         }
 
         DontDestroyOnLoad(gameObject);
@@ -120,7 +120,7 @@ public class GameManager : MonoBehaviour
         {
             OnRight();
             
-            UmengDisMgr.Instance.CountOnNumber("level_win", $"第{GameData.Instance.AllHaveAnswer}题,题目Key{ShowProblem1.Value.id}");
+            UmengDisMgr.Instance.CountOnNumber("level_win", $"第{GameData.Instance.AllHaveAnswer + 1}题,题目Key{ShowProblem1.Value.id}");
         }
 
         if (a == ShowProblem1.Value.wrong)
@@ -265,8 +265,8 @@ public class GameManager : MonoBehaviour
         guide.hintObj.SetActive(true);
         guide.hintObj.transform.position = obj.transform.position + new Vector3(0, -2f, 0);
         guide.txtStr.text = $"抽奖即可提现！微信秒到账！\n任意点击继续";
-        // A listener is added on every call and never removed, so repeated calls stack up
-        // HintFinger handlers.
+        // The listener of an earlier call is removed first, so one HintFinger handler stays.
+        guide.clickGoOn.GetComponent<Button>().onClick.RemoveAllListeners();
         guide.clickGoOn.GetComponent<Button>().onClick.AddListener(() => { HintFinger(); });
         guide.clickGoOn.SetActive(true);
         guide.CloseFingerAnim();

@@ -57,6 +57,7 @@ public class MUniRxWWWRequest : MonoBehaviour
         {
             callback(request.downloadHandler.text, true);
         }
+        request.Dispose();
         yield return null;
     }
 }

@@ -80,7 +80,8 @@ public class MainUI : UIBase {
         tglGM.onValueChanged.AddListener(OnGm);
         txtRmb.text = string.Format("{0}元", GameData.Instance.RMB.ToString("f2"));
         // Baseline for the animated balance. The tween in the GameRmb handler counts up from here
-        // and moves it to the target only when it completes.
+        // and moves it to the target when it completes; a balance shown without a video moves it
+        // at once.
         lasthave=GameData.Instance.RMB;
         GameManager.instance.ShowProblem1.Subscribe(ShowProblem).AddTo(this);
         GameData.Instance.GameAnswer.Subscribe(l => {
@@ -108,6 +109,7 @@ public class MainUI : UIBase {
             }
             if(!GameData.Instance.haveVideo) {
                 txtRmb.text = $"{r.ToString("f2")}元";
+                lasthave = r;
             }
             else {
                 // After a rewarded video the count-up starts 1.5 s late. haveVideo is cleared at
@@ -126,11 +128,10 @@ public class MainUI : UIBase {
                 GameData.Instance.haveVideo = false;
             }
         }).AddTo(this);
-        // This subscription is not tied to the object's lifetime, unlike the others.
         PiggyBankData.Instance.PigRedIconUpdate.Subscribe(p =>
         {
             txtPig.text = PiggyBankData.Instance.pigData.deposit.ToString();
-        });
+        }).AddTo(this);
 
         WeChatContral.Instance.UserUrl_sprite.Subscribe(s => {
             imgHead.sprite = s;
@@ -342,6 +343,10 @@ public class MainUI : UIBase {
         {
             CheckLimitTime();
         }).AddTo(this);
+    }
+    private void OnDestroy() {
+        if(twen != null)
+            twen.Kill();
     }
     void OnLottery() {
         UIManager.Instance.ShowPopUp<LuckyUI>();

@@ -6,7 +6,7 @@ using System.Threading.Tasks;
 
 namespace UnityEngine.Networking
 {
-    public class UnityWebRequest
+    public class UnityWebRequest : IDisposable
     {
         static HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
         string url;
@@ -18,6 +18,8 @@ namespace UnityEngine.Networking
         public DownloadHandler downloadHandler { get; } = new DownloadHandler();
 
         public static UnityWebRequest Get(string url) => new UnityWebRequest { url = url };
+
+        public void Dispose() { }
 
         public AsyncOperation SendWebRequest()
         {
